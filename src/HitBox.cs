@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HitBox : MonoBehaviour {
+
+	public float maxDamage;
+
+	public PlayerDamage playerDamage;
+
+	void ApplyDamage(float damage)
+	{
+		// Sends the incoming damage plus this box's maxDamage to playerDamage.
+		playerDamage.TotalDamage (damage + maxDamage);
+	}
+}
