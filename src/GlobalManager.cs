@@ -86,7 +86,7 @@ public class GlobalManager : MonoBehaviour {
 
 	}
 
-	public void LoadData(bool onlyPlayerPrefs)
+	public void LoadData(bool onlyPlayerPrefs = false)
 	{
 		// Taking the maximum never lowers the count, so a stored value smaller than the in-memory
 		// one is ignored.
