@@ -18,7 +18,7 @@ public static class Program
 			{
 				Run(line);
 			}
-			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+			catch (Exception e) when (e is FormatException || e is ArgumentException)
 			{
 				Console.WriteLine("Can't read: " + line);
 			}
