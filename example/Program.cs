@@ -72,7 +72,7 @@ public static class Program
 		player.AddComponent<LadderPlayer>();
 		PlayerDamage playerDamage = player.AddComponent<PlayerDamage>();
 		HitBox hitBox = Child("HitBox", player, new Vector3(0, 1, 0)).AddComponent<HitBox>();
-		hitBox.maxDamage = 5;
+		hitBox.maxDamage = 50;
 		hitBox.playerDamage = playerDamage;
 		Child("Camera", player, new Vector3(0, 1.6f, 0)).tag = "MainCamera";
 

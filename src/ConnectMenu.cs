@@ -59,6 +59,7 @@ public class ConnectMenu : Photon.MonoBehaviour
 	int fadeDir;
 
 	RoomInfo[] allRooms;
+	float lastConnectTime = 0f;
 	bool createRoom = false;
 	bool connectingToRoom = false;
 
@@ -195,7 +196,6 @@ public class ConnectMenu : Photon.MonoBehaviour
 
 		//criando uma unica instancia de connectar!
 		float delay = 3.0f;
-		float lastConnectTime = 0f;
 		
 		if (!PhotonNetwork.connected){
 			if (Time.time - delay > lastConnectTime){
@@ -210,13 +210,7 @@ public class ConnectMenu : Photon.MonoBehaviour
 		}
 		if (PhotonNetwork.connected)
 		{
-			// Only the length is compared, so a room list that changes contents without changing
-			// count keeps the old array until the count differs.
-			if (allRooms.Length != PhotonNetwork.GetRoomList ().Length)
-			{
-				allRooms = PhotonNetwork.GetRoomList ();
-			
-			}
+			allRooms = PhotonNetwork.GetRoomList ();
 		}
 	}
 	

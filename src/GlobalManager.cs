@@ -98,8 +98,7 @@ public class GlobalManager : MonoBehaviour {
 		if(User.LoggedIn())
 		{
 			statisticsLoaded=false;
-			// The callback runs later, so the achievement checks below see the count from before
-			// the cloud value arrives.
+			// The callback runs later, so it checks the achievements again with the cloud count.
 			Idnet.I.Get<StatisticsData>("UserProgress", (keyValuePair, getException) =>
 			                                  {
 				                                  // If an error occurred
@@ -111,6 +110,14 @@ public class GlobalManager : MonoBehaviour {
 				                                  	Debug.Log("Retrieved '" + keyValuePair.Key + "' with value '" + keyValuePair.Value);
 				                                  	Debug.Log("Save retrieved values to playerprefs and hence load the game level");
 				                                  	TotalKills=Mathf.Max(TotalKills,keyValuePair.Value.TotalKills);
+				                                  	if(TotalKills>=1)
+				                                  		UnlockAchievement("First Blood");
+				                                  	if(TotalKills>=10)
+				                                  		UnlockAchievement("10 kills");
+				                                  	if(TotalKills>=100)
+				                                  		UnlockAchievement("100 kills");
+				                                  	if(TotalKills>=300)
+				                                  		UnlockAchievement("300 kills");
 				                                  }
 					// Set on both success and error, so statisticsLoaded means the request
 					// finished, not that data was received.

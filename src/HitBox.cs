@@ -8,7 +8,7 @@ public class HitBox : MonoBehaviour {
 
 	void ApplyDamage(float damage)
 	{
-		// Sends the incoming damage plus this box's maxDamage to playerDamage.
-		playerDamage.TotalDamage (damage + maxDamage);
+		// Sends the incoming damage, capped at this box's maxDamage, to playerDamage.
+		playerDamage.TotalDamage (Mathf.Min (damage, maxDamage));
 	}
 }

@@ -62,7 +62,10 @@ public class LevelTests
 	{
 		StartAndHold("W 1");
 		Game.Run("hit 10");
-		Assert.Equal(85, Player().GetComponent<PlayerDamage>().health);
+		Assert.Equal(90, Player().GetComponent<PlayerDamage>().health);
+		// The hit box caps each hit at its maxDamage, 50.
+		Game.Run("hit 80");
+		Assert.Equal(40, Player().GetComponent<PlayerDamage>().health);
 		Game.Run("hit 80");
 		Assert.Null(Player());
 	}
