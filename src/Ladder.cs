@@ -40,8 +40,7 @@ public class Ladder : MonoBehaviour
         {
             // Assumes the tagged root has a LadderPlayer; without one, LatchLadder is called on
             // null.
-            LadderPlayer ladder = other.transform.root.GetComponent<LadderPlayer>() as LadderPlayer;
-            ladder.LatchLadder(this);
+            other.transform.root.GetComponent<LadderPlayer>().LatchLadder(this);
         }
     }
 }
